@@ -1,0 +1,7 @@
+namespace BELLENO
+{
+    public class TokenResp
+    {
+        public string token { get; set; }
+    }
+}
