@@ -1,0 +1,6 @@
+namespace BELLENO
+{
+    public class DcbMailingCommDetails : DcbPermanentCommDetails
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace BELLENO
+{
+    public class EncrResp
+    {
+        public string payload { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace BELLENO
+{
+    public class EncrryReq
+    {
+        public string payload { get; set; }
+    }
+}
