@@ -215,13 +215,17 @@ namespace BELLENO
                     stream.Close();
                 }
 
-                var httpResponse = (HttpWebResponse)request.GetResponse();
-                int statusCode = (int)httpResponse.StatusCode;
+                using (var httpResponse = (HttpWebResponse)request.GetResponse())
+                {
+                    int statusCode = (int)httpResponse.StatusCode;
 
-                var streamReader = new StreamReader(httpResponse.GetResponseStream(), Encoding.UTF8);
-                var result = streamReader.ReadToEnd();
+                    using (var streamReader = new StreamReader(httpResponse.GetResponseStream(), Encoding.UTF8))
+                    {
+                        var result = streamReader.ReadToEnd();
 
-                responseXML = result;
+                        responseXML = result;
+                    }
+                }
 
                 return true;
             }
@@ -260,13 +264,17 @@ namespace BELLENO
                     stream.Close();
                 }
 
-                var httpResponse = (HttpWebResponse)request.GetResponse();
-                int statusCode = (int)httpResponse.StatusCode;
+                using (var httpResponse = (HttpWebResponse)request.GetResponse())
+                {
+                    int statusCode = (int)httpResponse.StatusCode;
 
-                var streamReader = new StreamReader(httpResponse.GetResponseStream(), Encoding.UTF8);
-                var result = streamReader.ReadToEnd();
+                    using (var streamReader = new StreamReader(httpResponse.GetResponseStream(), Encoding.UTF8))
+                    {
+                        var result = streamReader.ReadToEnd();
 
-                responseXML = result;
+                        responseXML = result;
+                    }
+                }
 
                 return true;
             }
@@ -290,13 +298,17 @@ namespace BELLENO
                 request.ContentType = "application/json";
                 request.Timeout = 300000;
 
-                var httpResponse = (HttpWebResponse)request.GetResponse();
-                int statusCode = (int)httpResponse.StatusCode;
+                using (var httpResponse = (HttpWebResponse)request.GetResponse())
+                {
+                    int statusCode = (int)httpResponse.StatusCode;
 
-                var streamReader = new StreamReader(httpResponse.GetResponseStream(), Encoding.UTF8);
-                var result = streamReader.ReadToEnd();
+                    using (var streamReader = new StreamReader(httpResponse.GetResponseStream(), Encoding.UTF8))
+                    {
+                        var result = streamReader.ReadToEnd();
 
-                responseXML = result;
+                        responseXML = result;
+                    }
+                }
 
                 return true;
             }
