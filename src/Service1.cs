@@ -66,38 +66,38 @@ namespace BELLENO
             byte[] keyBytes = Encoding.UTF8.GetBytes("REPLACE_WITH_32_BYTE_AES_KEY____");
             byte[] ivBytes = Encoding.UTF8.GetBytes("REPLACE_16B_IV__");
 
-            string resp1 = string.Empty;
+            string tokenJson = string.Empty;
 
             ht.Clear();
             ht.Add("@RequestUri", reqUri);
             ht.Add("@RequestMessage", string.Empty);
-            var intId = dAL.execute_sprc_with_return("sp_TPA_InsertServiceLog", ht);
-            callGetApi(reqUri, ref resp1);
+            var tokenLogId = dAL.execute_sprc_with_return("sp_TPA_InsertServiceLog", ht);
+            callGetApi(reqUri, ref tokenJson);
 
             ht.Clear();
-            ht.Add("@Id", intId);
-            ht.Add("@ResMessage", resp1);
+            ht.Add("@Id", tokenLogId);
+            ht.Add("@ResMessage", tokenJson);
             dAL.execute_sprc("SP_UpdateLogs", ht);
-            TokenResp resp2 = new TokenResp();
-            resp2 = Newtonsoft.Json.JsonConvert.DeserializeObject<TokenResp>(resp1);
+            TokenResp tokenResp = new TokenResp();
+            tokenResp = Newtonsoft.Json.JsonConvert.DeserializeObject<TokenResp>(tokenJson);
 
             string encrypt = Encrypt("AES/GCM/NoPadding", Newtonsoft.Json.JsonConvert.SerializeObject(request), keyBytes, ivBytes);
-            string resp3 = string.Empty;
+            string revFeedJson = string.Empty;
             EncrryReq encrryReq = new EncrryReq() {payload=encrypt };
             string finalreq=Newtonsoft.Json.JsonConvert.SerializeObject(encrryReq);
             ht.Clear();
             ht.Add("@RequestUri", reqrevFeedUri);
             ht.Add("@RequestMessage", finalreq);
-            var intId1 = dAL.execute_sprc_with_return("sp_TPA_InsertServiceLog", ht);
-            callPostApi(reqrevFeedUri,finalreq,resp2.token, ref resp3);
+            var revFeedLogId = dAL.execute_sprc_with_return("sp_TPA_InsertServiceLog", ht);
+            callPostApi(reqrevFeedUri,finalreq,tokenResp.token, ref revFeedJson);
 
             ht.Clear();
-            ht.Add("@Id", intId1);
-            ht.Add("@ResMessage", resp3);
+            ht.Add("@Id", revFeedLogId);
+            ht.Add("@ResMessage", revFeedJson);
             dAL.execute_sprc("SP_UpdateLogs", ht);
 
             EncrResp encrResp = new EncrResp();
-            encrResp = Newtonsoft.Json.JsonConvert.DeserializeObject<EncrResp>(resp3);
+            encrResp = Newtonsoft.Json.JsonConvert.DeserializeObject<EncrResp>(revFeedJson);
             string decrypt = Decrypt("AES/GCM/NoPadding", encrResp.payload, keyBytes, ivBytes);
 
             ht.Clear();
