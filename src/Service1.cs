@@ -19,7 +19,6 @@ namespace BELLENO
         {
             DAL dAL = new DAL();
             Hashtable ht = new Hashtable();
-            ht.Clear();
             ht.Add("@RequestUri", "https://esbsit.example/BELLENO/Service1.svc/DCB_addLeads");
             ht.Add("@RequestMessage", Newtonsoft.Json.JsonConvert.SerializeObject(request));
             var Id = dAL.execute_sprc_with_return("sp_TPA_InsertServiceLog", ht);
@@ -54,7 +53,6 @@ namespace BELLENO
             DAL dAL = new DAL();
 
             Hashtable ht = new Hashtable();
-            ht.Clear();
             ht.Add("@RequestUri", "https://esbsit.example/BELLENO/Service1.svc/SPDCBrevFeed");
             ht.Add("@RequestMessage", Newtonsoft.Json.JsonConvert.SerializeObject(request));
             var Id = dAL.execute_sprc_with_return("sp_TPA_InsertServiceLog", ht);
@@ -78,8 +76,7 @@ namespace BELLENO
             ht.Add("@Id", tokenLogId);
             ht.Add("@ResMessage", tokenJson);
             dAL.execute_sprc("SP_UpdateLogs", ht);
-            TokenResp tokenResp = new TokenResp();
-            tokenResp = Newtonsoft.Json.JsonConvert.DeserializeObject<TokenResp>(tokenJson);
+            TokenResp tokenResp = Newtonsoft.Json.JsonConvert.DeserializeObject<TokenResp>(tokenJson);
 
             string encrypt = Encrypt("AES/GCM/NoPadding", Newtonsoft.Json.JsonConvert.SerializeObject(request), keyBytes, ivBytes);
             string revFeedJson = string.Empty;
@@ -96,8 +93,7 @@ namespace BELLENO
             ht.Add("@ResMessage", revFeedJson);
             dAL.execute_sprc("SP_UpdateLogs", ht);
 
-            EncrResp encrResp = new EncrResp();
-            encrResp = Newtonsoft.Json.JsonConvert.DeserializeObject<EncrResp>(revFeedJson);
+            EncrResp encrResp = Newtonsoft.Json.JsonConvert.DeserializeObject<EncrResp>(revFeedJson);
             string decrypt = Decrypt("AES/GCM/NoPadding", encrResp.payload, keyBytes, ivBytes);
 
             ht.Clear();
@@ -217,13 +213,9 @@ namespace BELLENO
 
                 using (var httpResponse = (HttpWebResponse)request.GetResponse())
                 {
-                    int statusCode = (int)httpResponse.StatusCode;
-
                     using (var streamReader = new StreamReader(httpResponse.GetResponseStream(), Encoding.UTF8))
                     {
-                        var result = streamReader.ReadToEnd();
-
-                        responseXML = result;
+                        responseXML = streamReader.ReadToEnd();
                     }
                 }
 
@@ -266,13 +258,9 @@ namespace BELLENO
 
                 using (var httpResponse = (HttpWebResponse)request.GetResponse())
                 {
-                    int statusCode = (int)httpResponse.StatusCode;
-
                     using (var streamReader = new StreamReader(httpResponse.GetResponseStream(), Encoding.UTF8))
                     {
-                        var result = streamReader.ReadToEnd();
-
-                        responseXML = result;
+                        responseXML = streamReader.ReadToEnd();
                     }
                 }
 
@@ -300,13 +288,9 @@ namespace BELLENO
 
                 using (var httpResponse = (HttpWebResponse)request.GetResponse())
                 {
-                    int statusCode = (int)httpResponse.StatusCode;
-
                     using (var streamReader = new StreamReader(httpResponse.GetResponseStream(), Encoding.UTF8))
                     {
-                        var result = streamReader.ReadToEnd();
-
-                        responseXML = result;
+                        responseXML = streamReader.ReadToEnd();
                     }
                 }
 
